@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DalleRa
+{
+    public partial class App : Application
+    {
+    }
+}

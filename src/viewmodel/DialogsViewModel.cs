@@ -1,0 +1,6 @@
+namespace DalleRa.viewmodel
+{
+    public class DialogsViewModel
+    {
+    }
+}
