@@ -761,6 +761,21 @@ namespace DalleRa
             if (ds != null)
             MessageBox.Show(ds.ToolTip.ToString());
         }
+
+        private void myListView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            ListViewItem row = myListView.SelectedItem as ListViewItem;
+            if (row == null)
+            {
+                return;
+            }
+            Window details = new Window();
+            details.Owner = this;
+            details.FlowDirection = FlowDirection.RightToLeft;
+            details.SizeToContent = SizeToContent.WidthAndHeight;
+            details.Content = new DalleRa.viewmodel.detiaildialog(row.Content);
+            details.ShowDialog();
+        }
     }
     class NativeMethods
     {
