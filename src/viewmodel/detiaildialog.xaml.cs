@@ -155,12 +155,15 @@ namespace DalleRa.viewmodel
             Grid.SetRow(stackpanelzone[j], j);
             Grid.SetColumn(stackpanelzone[j], 0);
             drivesGrid.Children.Add(stackpanelzone[j]);
-            // A null, empty or single-space reply is treated as no data and shows the unknown
-            // chip.
+            // A null, empty or single-space reply, or one that is not JSON such as an error page,
+            // is treated as no data and shows the unknown chip.
+            JObject graph = null;
             if (geted != null && geted!=" "&& geted!="") { 
             // Removes a trailing comma before the closing "]}" of the reply before it is parsed.
             temp = temp.Replace(",]}", "]}");
-            JObject graph = JObject.Parse(temp);
+            try { graph = JObject.Parse(temp); } catch (JsonReaderException) { }
+            }
+            if (graph != null) {
 
             // Both keys must be present. Only the first tajviz record is read, and an empty tajviz
             // list throws at First().
@@ -187,7 +190,7 @@ namespace DalleRa.viewmodel
             {
                 par.Content = "دارو نیازمند تایید نیست ";
             }
-            else { par.Content = "دارو بیمارستانی است "; }
+            else { par.Content = "دارو نیازمند تایید است "; }
             // Overwrites the text set above and adds the unit suffix.
             max.Content = " سقف تجویز: " + (string)tajviz.First()["Drug_MAX_Tajviz"] + " عدد."; 
 
