@@ -95,6 +95,8 @@ namespace DalleRa
                 }
                 else
                 {
+                    // Owner needs this window's handle, which is not made until it is shown.
+                    new System.Windows.Interop.WindowInteropHelper(this).EnsureHandle();
                     mnw.Owner = this;
                     this.Hide();
                     mnw.ShowDialog();
@@ -140,7 +142,7 @@ namespace DalleRa
         private void workerq_DoWork(object sender, DoWorkEventArgs e)
         {
             string text = e.Argument.ToString();
-            string result = GET("https://drugprices.example/Bbot/get730.php?q="+text);
+            string result = GET("https://drugprices.example/Bbot/get730.php?q="+Uri.EscapeDataString(text));
 
             // The service answers with objects followed by commas. For example "{a},{b}," becomes
             // "{drug:[{a},{b},]}", and the Replace drops the last comma. A null result becomes
@@ -205,9 +207,9 @@ namespace DalleRa
             myListView.ItemsSource = drugas;
             if (myListView.Items.Count < 1)
             {
-                // Only an actual reply gets the "nothing found" image. On a failed request, the
-                // disconnected image that GET already set is kept.
-                if (e.Result != null)
+                // Only a reply that was read gets the "nothing found" image. On a failed request or
+                // an unreadable reply, the disconnected image is kept.
+                if (e.Error == null && e.Result != null)
                 {
                     dcimg.Source = new BitmapImage(new Uri("pack://application:,,,/DalleRa;component/robotnull.png"));
                 }
@@ -287,6 +289,12 @@ namespace DalleRa
             // drugas is a plain List, so rows added during the download appear only when
             // ItemsSource is assigned here.
             myListView.ItemsSource = drugas;
+            // An unreadable reply shows the disconnected image, as a failed request does.
+            if (e.Error != null)
+            {
+                dcimg.Source = new BitmapImage(new Uri("pack://application:,,,/DalleRa;component/robotdc.png"));
+                dcimg.Visibility = Visibility.Visible;
+            }
             // New ids go into notifi.db with showed false, which queues them for the local timer.
             insertdb(drugnotifilist);
             var tmp = myListView.View;
@@ -443,9 +451,9 @@ namespace DalleRa
             myListView.ItemsSource = null;
             dcimg.Visibility = Visibility.Hidden;
             prload.Visibility = Visibility.Visible;
-            // If a download is already running, the tick only clears the list and shows the
-            // progress bar, and the running job refills it.
-            if (!worker.IsBusy)
+            // If a download or a search is already running, the tick only clears the list and
+            // shows the progress bar, and the running job refills it.
+            if (!worker.IsBusy && !workerq.IsBusy)
             {
                 worker.RunWorkerAsync();
             }
@@ -516,7 +524,7 @@ namespace DalleRa
             myListView.ItemsSource = null;
             dcimg.Visibility = Visibility.Hidden;
             prload.Visibility = Visibility.Visible;
-            if (!worker.IsBusy)
+            if (!worker.IsBusy && !workerq.IsBusy)
             {
                 worker.RunWorkerAsync();
             }
@@ -699,7 +707,7 @@ namespace DalleRa
         {
            using(LiteDatabase db = new LiteDatabase("MyData.db"))
             {
-                MessageBox.Show(db.GetCollection<drug>("druga").Find(Query.All(Query.Descending),0,int.MaxValue).ToString());
+                MessageBox.Show(JsonConvert.SerializeObject(db.GetCollection<drug>("druga").Find(Query.All(Query.Descending),0,int.MaxValue)));
             }
         }
 
