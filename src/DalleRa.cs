@@ -147,10 +147,10 @@ namespace DalleRa
             // The service answers with objects followed by commas. For example "{a},{b}," becomes
             // "{drug:[{a},{b},]}", and the Replace drops the last comma. A null result becomes
             // "{drug:[]}", an empty list.
-            JToken jsonp = JObject.Parse(("{drug:[" + result + "]}").Replace(",]}","]}"))["drug"];
+            JToken drugs = JObject.Parse(("{drug:[" + result + "]}").Replace(",]}","]}"))["drug"];
             int count = 0;
 
-            foreach (var item in jsonp)
+            foreach (var item in drugs)
             {
                 string drugname = (string)item["Drug_Fname"];
                 if (drugname == "" || drugname == " " || drugname ==null)
@@ -162,7 +162,6 @@ namespace DalleRa
                 string tamin = (string)item["Drug_Price_Tamin"];
                 string khadamat = (string)item["Drug_Price_Khadamat"];
                 string artesh = (string)item["Drug_Price_Artesh"];
-                string tarikh = (string)item["tarikh"];
                 count += 1;
                 // Invoke blocks until the UI thread has built the row. This means the lambda reads
                 // count and the item strings before the next pass changes them, and drugas is only
@@ -232,10 +231,10 @@ namespace DalleRa
             drugnotifilist.Clear();
 
             string result = GET("https://drugprices.example/Bbot/get730.php");
-            JToken jsonp = JObject.Parse(("{drug:[" + result + "]}").Replace(",]}", "]}"))["drug"];
+            JToken drugs = JObject.Parse(("{drug:[" + result + "]}").Replace(",]}", "]}"))["drug"];
             int count = 0;
 
-            foreach (var item in jsonp)
+            foreach (var item in drugs)
             {
                 string uniqid = (string)item["id"];
                 string drugname = (string)item["name"];
@@ -244,7 +243,6 @@ namespace DalleRa
                 string tamin = (string)item["tamin"];
                 string khadamat = (string)item["khadamat"];
                 string artesh = (string)item["artesh"];
-                string tarikh = (string)item["tarikh"];
                 count += 1;
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -297,7 +295,6 @@ namespace DalleRa
             }
             // New ids go into notifi.db with showed false, which queues them for the local timer.
             insertdb(drugnotifilist);
-            var tmp = myListView.View;
             // Restarts both timers when notifications are on, so the hourly refresh counts from
             // the end of this download.
             if (noticheck.IsChecked == true)
@@ -331,10 +328,8 @@ namespace DalleRa
         /// </summary>
         private string GET(string url)
         {
-            bool isAvailabe = InternetAvailability.IsInternetAvailable();
-
-            if (isAvailabe) {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            if (InternetAvailability.IsInternetAvailable()) {
+                WebRequest request = WebRequest.Create(url);
                 try
                 {
                     using (System.IO.Stream s = request.GetResponse().GetResponseStream())
@@ -355,7 +350,7 @@ namespace DalleRa
                     {
                         using (StreamReader sr = new StreamReader(errorResponse.GetResponseStream(), System.Text.Encoding.GetEncoding("utf-8")))
                         {
-                            String errorText = sr.ReadToEnd();
+                            sr.ReadToEnd();
 
                         }
                     }
@@ -396,11 +391,11 @@ namespace DalleRa
             foreach (Process process in
                      Process.GetProcessesByName(currentProcess.ProcessName))
             {
-                Process[] mainwindow = Process.GetProcessesByName("DalleRa");
+                Process[] dalleRaProcesses = Process.GetProcessesByName("DalleRa");
                 if (process.Id != currentProcess.Id)
                 {
                     process.Kill();
-                    if (mainwindow.Count() == 2)
+                    if (dalleRaProcesses.Count() == 2)
                     {
                         if (IsVisible)
                         {
@@ -474,7 +469,6 @@ namespace DalleRa
                 if (col.Find(x => x.showed == false).Count() > 0)
                 {
                     drug r = col.Find(x => x.showed == false).Last();
-                    MessageOptions foo = null;
                     notifier.Notify<CustomNotification>(() =>
                     new CustomNotification(
                         r.name,
@@ -482,7 +476,7 @@ namespace DalleRa
                         "قیمت تامین: " + r.tamin + " ریال ",
                         "قیمت خدمات: " + r.khadamat + " ریال ",
                         "قیمت ارتش: " + r.artesh + " ریال ",
-                        foo));
+                        null));
                     r.showed = true;
                     col.Update(r);
                     dispatcherTimerlocal.Stop();
@@ -598,10 +592,7 @@ namespace DalleRa
 
 
                     var gridView = myListView.View as GridView;
-                    double newWidth = 0;
-                    double rsc = gridView.Columns[1].Width;
-                    newWidth = e.NewSize.Width - e.PreviousSize.Width + rsc;
-                    gridView.Columns[1].Width = newWidth;
+                    gridView.Columns[1].Width += e.NewSize.Width - e.PreviousSize.Width;
                 }
             }
         }
@@ -680,21 +671,18 @@ namespace DalleRa
         /// </summary>
         public void insertdb(List<drug> drugs)
         {
-            drug droog1 = new drug();
             using (var db = new LiteDatabase("notifi.db"))
             {
-                var droog = db.GetCollection<drug>("notification");
-                List<drug> droogs = new List<drug>();
+                var col = db.GetCollection<drug>("notification");
               
                 foreach (drug item in drugs){
-                    var drg = droog.FindOne(x => x.id == (item.id));
-                    droog.EnsureIndex(x => x.id, true);
+                    var drg = col.FindOne(x => x.id == item.id);
+                    col.EnsureIndex(x => x.id, true);
                     if (drg == null)
                     {
-                        droog.Insert(item);
+                        col.Insert(item);
                     }
                 }
-                var col = db.GetCollection<drug>("notification");
             }
         }
 
