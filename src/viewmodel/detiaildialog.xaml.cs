@@ -42,8 +42,8 @@ namespace DalleRa.viewmodel
         /// Drug code sent as the q parameter of the request. It stays empty unless the constructor
         /// received a drug.
         /// </summary>
-        string S = "";
-        object _sample4Content;
+        string drugCode = "";
+        object _drugContent;
 
         /// <summary>
         /// Fixed-size buffers. Chips are stored by their slot in the current row, and there is one
@@ -64,10 +64,10 @@ namespace DalleRa.viewmodel
 
             if (InternetAvailability.IsInternetAvailable())
             {
-                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+                WebRequest request = WebRequest.Create(url);
                 try
                 {
-                    using (Stream stream = httpWebRequest.GetResponse().GetResponseStream())
+                    using (Stream stream = request.GetResponse().GetResponseStream())
                     {
                         return new StreamReader(stream, Encoding.UTF8).ReadToEnd();
                     }
@@ -99,9 +99,9 @@ namespace DalleRa.viewmodel
             if (s != null)
             {
                 drug tem = (drug)s;
-                S = tem.codeb;
+                drugCode = tem.codeb;
                 this.DataContext = tem;
-                _sample4Content = this.DataContext;
+                _drugContent = this.DataContext;
                 // There are 25 chip slots, but the row wrap in fetch keeps the index at 4 or below
                 // when a chip is stored.
                 drivesLabel = new Chip[25];
@@ -130,8 +130,8 @@ namespace DalleRa.viewmodel
         }
 
         /// <summary>
-        /// Rebuilds the chip rows from the service reply for S. It needs the arrays and grid set up
-        /// by the constructor, so it must not run when the constructor got null.
+        /// Rebuilds the chip rows from the service reply for drugCode. It needs the arrays and grid
+        /// set up by the constructor, so it must not run when the constructor got null.
         /// </summary>
         public void fetch()
         {
@@ -139,9 +139,8 @@ namespace DalleRa.viewmodel
 
 
 
-            string geted = GET("https://drugs.example/Bbot/gettakhasos.php?q=" + S);
+            string reply = GET("https://drugs.example/Bbot/gettakhasos.php?q=" + drugCode);
             
-            string temp = geted;
             // i is the slot in the current row and j is the row index. Both start at 0 on every
             // call.
             int i = 0; int j = 0;
@@ -158,10 +157,10 @@ namespace DalleRa.viewmodel
             // A null, empty or single-space reply, or one that is not JSON such as an error page,
             // is treated as no data and shows the unknown chip.
             JObject graph = null;
-            if (geted != null && geted!=" "&& geted!="") { 
+            if (reply != null && reply!=" "&& reply!="") { 
             // Removes a trailing comma before the closing "]}" of the reply before it is parsed.
-            temp = temp.Replace(",]}", "]}");
-            try { graph = JObject.Parse(temp); } catch (JsonReaderException) { }
+            reply = reply.Replace(",]}", "]}");
+            try { graph = JObject.Parse(reply); } catch (JsonReaderException) { }
             }
             if (graph != null) {
 
